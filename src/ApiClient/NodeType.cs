@@ -1,0 +1,10 @@
+using System.Net.Http;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+namespace ApiClient;
+
+/// <summary>
+/// Tree node kind: a folder or a single request.
+/// </summary>
+public enum NodeType { Folder, Request }
