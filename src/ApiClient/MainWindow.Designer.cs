@@ -172,9 +172,8 @@ namespace ApiClient
             urlPanel.Controls.Add(methodComboBox);
             urlPanel.Controls.Add(sendButton);
             urlPanel.Dock = DockStyle.Top;
-            urlPanel.Height = 36;
+            urlPanel.Height = 50;
             urlPanel.Name = "urlPanel";
-            urlPanel.Padding = new Padding(4);
             methodComboBox.Dock = DockStyle.Left;
             methodComboBox.Items.AddRange(new object[] { "GET", "POST", "PUT", "PATCH", "DELETE", "HEAD", "OPTIONS" });
             methodComboBox.Name = "methodComboBox";

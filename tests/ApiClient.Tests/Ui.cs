@@ -19,6 +19,8 @@ namespace ApiClient.Tests
             using var ready = new ManualResetEventSlim();
             var thread = new Thread(() =>
             {
+                // An error in the message loop fails the run instead of waiting on an error dialog.
+                Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                 control = new Control();
                 control.CreateControl();
@@ -50,6 +52,10 @@ namespace ApiClient.Tests
 
         public static ToolStripMenuItem Item(ToolStrip strip, string name) =>
             strip.Items.Find(name, true).OfType<ToolStripMenuItem>().Single();
+
+        /// <summary>What workspace.json holds, read without replacing WorkspaceManager.Current.</summary>
+        public static Workspace Saved() =>
+            System.Text.Json.JsonSerializer.Deserialize<Workspace>(File.ReadAllText(WorkspaceManager.FilePath))!;
 
         /// <summary>A fresh workspace file holding these nodes and no variables.</summary>
         public static Workspace ResetWorkspace(params ApiNode[] nodes)
