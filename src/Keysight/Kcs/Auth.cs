@@ -122,7 +122,7 @@ namespace Keysight.Kcs
                 else if (await IsBaseUrlACygnetUrl())
                 {
                     //Note we can go ahead off and call a cygnet url because no authentication is required
-                    var tempMRClient = new N8844A.MeasurementRepositoryClient(BaseUrl);
+                    var tempMRClient = new N8844A.MeasurementRepositoryClient(BaseUrl, ProxyUrl);
                     // This call is made without a token, which the repository's capability
                     // endpoint must allow.
                     var mrCapabilities = await tempMRClient.GetMeasurementRepositoryCapabilities();

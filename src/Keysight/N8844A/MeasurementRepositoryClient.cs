@@ -21,8 +21,8 @@ namespace Keysight.N8844A
     {
         /// <summary>
         /// Holds the session cookie set by the server at login, so every request through the
-        /// handler stays authenticated. LogoutAsync swaps in a new container, but a handler that
-        /// was already built keeps a reference to the old one.
+        /// handler stays authenticated. LogoutAsync expires the cookies in this same container,
+        /// since a handler that was already built keeps a reference to it.
         /// </summary>
         private CookieContainer _cookieContainer = new CookieContainer();
 
@@ -58,9 +58,8 @@ namespace Keysight.N8844A
             // System.Version throws on a string that does not parse, such as one with fewer than
             // two components or non-numeric parts.
             var version = new Version(versionString);
-            // Only the minor number is checked, so "1.0" is rejected while "1.1" and "0.1" both
-            // pass.
-            if (version.Minor < 1)
+            // Versions below 1.1 are rejected, so "1.0" and "0.1" fail while "1.1" and "2.0" pass.
+            if (version < new Version(1, 1))
             {
                 throw new Exception($"The N8844A server referenced by the given URL is running version {versionString} which is too old to support this API client");
             }
@@ -341,9 +340,13 @@ namespace Keysight.N8844A
         /// </summary>
         public Task LogoutAsync(CancellationToken? cancellationToken = null)
         {
-            // Logout happens on the client side only: the cookies are dropped and no request is
-            // made to the server. Task.WhenAll() with no arguments returns a completed task.
-            _cookieContainer = new CookieContainer();
+            // Logout happens on the client side only: the session cookies are expired and no
+            // request is made to the server. Task.WhenAll() with no arguments returns a completed
+            // task.
+            foreach (Cookie cookie in _cookieContainer.GetCookies(new Uri(BaseUrl)))
+            {
+                cookie.Expired = true;
+            }
             return Task.WhenAll();
         }
 

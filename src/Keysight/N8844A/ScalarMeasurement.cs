@@ -13,6 +13,6 @@ namespace Keysight.N8844A
         /// The value of the scalar measurement, Will be null if the measurement produced an infinite value.
         /// </summary>
         [JsonProperty("value", Required = Newtonsoft.Json.Required.Default, NullValueHandling = NullValueHandling.Ignore)]
-        public double Value { get; set; }
+        public double? Value { get; set; }
     }
 }
