@@ -5,9 +5,14 @@ namespace ApiClient
 {
     public partial class ScriptHelpForm : Form
     {
+        // Made once and disposed on close, so rebuilding the guide makes no new fonts.
+        private readonly Font _headingFont;
+        private readonly Font _codeFont = new Font("Consolas", 9.5f);
+
         public ScriptHelpForm()
         {
             InitializeComponent();
+            _headingFont = new Font(richTextBox1.Font, FontStyle.Bold);
 
             using var ms = new MemoryStream(Properties.Resources.favicon);
             this.Icon = new Icon(ms);
@@ -17,7 +22,12 @@ namespace ApiClient
             // Static event. It is unsubscribed on close, otherwise the closed form stays
             // referenced and would rebuild text in a disposed control.
             ThemeManager.Changed += OnThemeChanged;
-            FormClosed += (_, _) => ThemeManager.Changed -= OnThemeChanged;
+            FormClosed += (_, _) =>
+            {
+                ThemeManager.Changed -= OnThemeChanged;
+                _headingFont.Dispose();
+                _codeFont.Dispose();
+            };
         }
 
         /// <summary>
@@ -59,7 +69,7 @@ namespace ApiClient
         private void AppendHeading(string text)
         {
             richTextBox1.SelectionStart = richTextBox1.TextLength;
-            richTextBox1.SelectionFont = new Font(richTextBox1.Font, FontStyle.Bold);
+            richTextBox1.SelectionFont = _headingFont;
             richTextBox1.SelectionColor = ThemeManager.Current.Accent;
             richTextBox1.AppendText(text + "\n");
             richTextBox1.SelectionFont = richTextBox1.Font;
@@ -81,7 +91,7 @@ namespace ApiClient
         {
             var theme = ThemeManager.Current;
             richTextBox1.SelectionStart = richTextBox1.TextLength;
-            richTextBox1.SelectionFont = new Font("Consolas", 9.5f);
+            richTextBox1.SelectionFont = _codeFont;
             // Code color comes from IsDark rather than a theme property: light green on dark
             // backgrounds, DarkGreen on light ones.
             richTextBox1.SelectionColor = theme.IsDark ? Color.FromArgb(140, 200, 140) : Color.DarkGreen;
