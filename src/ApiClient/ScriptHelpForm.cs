@@ -102,7 +102,7 @@ namespace ApiClient
         /// The argument is ignored. LoadGuideContent reads ThemeManager.Current, which gives the
         /// same palette.
         /// </summary>
-        private void OnThemeChanged(ApiClient.Themes.Theme theme)
+        private void OnThemeChanged(Theme theme)
         {
             LoadGuideContent();
         }
