@@ -66,7 +66,7 @@ namespace Keysight.N8844A
 
             var identityConfiguration = await GetIdentityConfigurationAsync();
             var requiresAuth = false;
-            String kcsUrl = null;
+            string kcsUrl = null;
 
             // Any mode other than the exact string "Anonymous" counts as requiring login,
             // including null and different casing.
@@ -120,8 +120,7 @@ namespace Keysight.N8844A
         public async Task<AnalysisResponse> GetExplanationsAsync(int datasetId, AnalysisRequest request, CancellationToken? cancellationToken = null)
         {
             string uri = $"api/datasets/{datasetId}/measurements/explanations";
-            var response = await BasicPost<AnalysisResponse>(uri, cancellationToken, request);
-            return response;
+            return await BasicPost<AnalysisResponse>(uri, cancellationToken, request);
         }
 
         /// <summary>
